@@ -22,7 +22,7 @@ namespace Stubs
         /// <summary>Fires SPSPlugin on the update of the target, made by the given user.</summary>
         public void Update(Entity target, Guid userId)
         {
-            context = new RemoteExecutionContext { UserId = userId, InitiatingUserId = userId, MessageName = "Update", PrimaryEntityName = target.LogicalName, PrimaryEntityId = target.Id };
+            context = new RemoteExecutionContext { UserId = userId, InitiatingUserId = userId };
             context.InputParameters["Target"] = target;
             new SPSPlugin().Execute(this);
         }
