@@ -99,6 +99,19 @@ public class SPSPluginTests : IDisposable
     }
 
     [Fact]
+    public void AnAccountWithoutAddressAndAWriteInProductLineStillSaveAndRecord()
+    {
+        Guid id = host.CreateOpportunity("Fabrikam||Jo Lee|Propose|1500|Widget");
+        host.Service.Create(new Entity("opportunityproduct") { ["opportunityid"] = new EntityReference("opportunity", id), ["productdescription"] = "Custom kit" });
+        host.Update(new Entity("opportunity", id), userId);
+
+        Dictionary<string, string> fields = Set("Fabrikam_Jo Lee").Fields;
+        Assert.False(fields.ContainsKey("CustomerAddress"));
+        Assert.Equal("Widget, Custom kit", fields["Products"]);
+        Assert.Equal(2, Records("sharepointdocumentlocation").Count);
+    }
+
+    [Fact]
     public void WhenTheServiceCannotBeReachedExecuteThrowsAndNothingIsRecorded()
     {
         documents.Dispose();

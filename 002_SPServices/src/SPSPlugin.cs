@@ -57,11 +57,11 @@ public class SPSPlugin : IPlugin{
                             
                             if(_opportunity.Contains("parentaccountid")){
                                 EntityReference _accountReference = (EntityReference)_opportunity["parentaccountid"];
-                                // Fails with a missing-key error if the account has no composite
-                                // address, because the value is read without a check.
+                                // An account with no composite address sends no "CustomerAddress".
                                 _account = service.Retrieve("account", _accountReference.Id, new ColumnSet(new string[]{"name","address1_composite"}));
                                 _pageProps.Add("CustomerName", _account["name"].ToString());
-                                _pageProps.Add("CustomerAddress",_account["address1_composite"].ToString());
+                                if(_account.Contains("address1_composite"))
+                                    _pageProps.Add("CustomerAddress",_account["address1_composite"].ToString());
                             }
                             
                             if(_opportunity.Contains("parentcontactid")){
@@ -79,7 +79,7 @@ public class SPSPlugin : IPlugin{
                                
                                 string _accountName = (_account["name"]).ToString();
                                 //Replace & with and.
-                                if(!(_accountName.IndexOf("&") == -1)){
+                                while(!(_accountName.IndexOf("&") == -1)){
                                 string newWord1 = _accountName.Substring(0 ,_accountName.IndexOf("&")); 
                                 string newWord2 = _accountName.Substring(_accountName.IndexOf("&") + 1 , _accountName.Length - (_accountName.IndexOf("&") + 1)); 
                                 _accountName = newWord1 + "and" + newWord2;
@@ -107,13 +107,14 @@ public class SPSPlugin : IPlugin{
                                     Guid _opId = (Guid)_product["opportunityproductid"];
                                     
                                     QueryExpression _productQuery = new QueryExpression("opportunityproductid");
-                                    Entity _lineProduct = service.Retrieve("opportunityproduct",_opId ,new ColumnSet(new string[]{ "productid" }));
+                                    Entity _lineProduct = service.Retrieve("opportunityproduct",_opId ,new ColumnSet(new string[]{ "productid", "productdescription" }));
                                     
-                                    EntityReference _crmProduct = (EntityReference)_lineProduct["productid"];
+                                    EntityReference _crmProduct = _lineProduct.GetAttributeValue<EntityReference>("productid");
 
-                                     // Uses the name carried on the lookup reference. The product
+                                     // Uses the name carried on the lookup reference, or for a write-in
+                                     // line with no catalogue product, its description. The product
                                      // record itself is not retrieved.
-                                     string _strProductName = _crmProduct.Name.ToString();
+                                     string _strProductName = _crmProduct != null ? _crmProduct.Name.ToString() : _lineProduct["productdescription"].ToString();
                                      
                                     if(_productNames == " "){
                                         _productNames = _strProductName;
