@@ -24,11 +24,11 @@ public class SPSPlugin : IPlugin{
             if (executionContext.InputParameters.Contains("Target") && executionContext.InputParameters["Target"] is Entity)
             {
             
-                Entity _e = (Entity)executionContext.InputParameters["Target"];
+                Entity _target = (Entity)executionContext.InputParameters["Target"];
                 
-                if(_e.LogicalName.Equals("opportunity")){
+                if(_target.LogicalName.Equals("opportunity")){
                     
-                    Entity _opportunity = service.Retrieve("opportunity",_e.Id, new ColumnSet(new string[]{"stageid","name","parentaccountid","parentcontactid","estimatedvalue"}));
+                    Entity _opportunity = service.Retrieve("opportunity",_target.Id, new ColumnSet(new string[]{"stageid","name","parentaccountid","parentcontactid","estimatedvalue"}));
                     if(_opportunity.Contains("stageid")){
                         
                         Entity _stage = service.Retrieve("processstage", (Guid)_opportunity["stageid"], new ColumnSet(new string[]{"stagename"}));
@@ -49,7 +49,7 @@ public class SPSPlugin : IPlugin{
                             
                             string _domain = _user["domainname"].ToString();
                             
-                            string _subDomain = System.Text.RegularExpressions.Regex.Match(_domain, "\\@([^.]*)\\.").Groups[1].Value;
+                            string _subDomain = Regex.Match(_domain, "\\@([^.]*)\\.").Groups[1].Value;
                             
                             string _absoluteURL = "https://" + _subDomain +  ".sharepoint.com/sites/Contoso/Sales/Resellers/";
                             
@@ -77,7 +77,7 @@ public class SPSPlugin : IPlugin{
                             // recorded.
                             if(_account != null && _contact != null && _account.Contains("name") && _contact.Contains("fullname")){
                                
-                                string _accountName = (_account["name"]).ToString();
+                                string _accountName = _account["name"].ToString();
                                 //Replace & with and.
                                 while(!(_accountName.IndexOf("&") == -1)){
                                 string newWord1 = _accountName.Substring(0 ,_accountName.IndexOf("&")); 
@@ -106,7 +106,6 @@ public class SPSPlugin : IPlugin{
                                     
                                     Guid _opId = (Guid)_product["opportunityproductid"];
                                     
-                                    QueryExpression _productQuery = new QueryExpression("opportunityproductid");
                                     Entity _lineProduct = service.Retrieve("opportunityproduct",_opId ,new ColumnSet(new string[]{ "productid", "productdescription" }));
                                     
                                     EntityReference _crmProduct = _lineProduct.GetAttributeValue<EntityReference>("productid");
@@ -114,7 +113,7 @@ public class SPSPlugin : IPlugin{
                                      // Uses the name carried on the lookup reference, or for a write-in
                                      // line with no catalogue product, its description. The product
                                      // record itself is not retrieved.
-                                     string _strProductName = _crmProduct != null ? _crmProduct.Name.ToString() : _lineProduct["productdescription"].ToString();
+                                     string _strProductName = _crmProduct != null ? _crmProduct.Name : _lineProduct["productdescription"].ToString();
                                      
                                     if(_productNames == " "){
                                         _productNames = _strProductName;
